@@ -1,0 +1,15 @@
+using System;
+
+namespace CydaRex.Debugging.Console
+{
+	/// <summary>
+	/// Bit flags, so options combine. CanRead and CanWrite only matter for properties.
+	/// </summary>
+	[Flags]
+	public enum DevConsoleCommandOptions : int
+	{
+		CanRead					= 1 << 0,
+		CanWrite				= 1 << 1,
+		ForceStatic				= 1 << 2,
+	}
+}

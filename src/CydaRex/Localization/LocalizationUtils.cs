@@ -1,0 +1,20 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace CydaRex.Localization
+{
+    public static class LocalizationUtils
+    {
+        public static IEnumerable<string> GetLanguageIds()
+        {
+            // First line of the loaded text lists the language ids, separated by commas; empty
+            // entries are dropped. A missing resource makes textAsset null and throws.
+            TextAsset textAsset = Resources.Load<TextAsset>("Loc/Loc_Kingdom");
+            
+            string[] array = textAsset.text.Split(new string[] { "\r\n", "\r", "\n" }, System.StringSplitOptions.RemoveEmptyEntries);
+            char[] separator = new char[] { ',' };
+            
+            return array[0].Split(separator, System.StringSplitOptions.RemoveEmptyEntries);
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using UnityEngine;
+
+using TPEasing;
+
+using Sirenix.OdinInspector;
+
+using Debug = TPDebugging.Logging;
+
+namespace CydaRex.UI
+{
+    public enum Direction
+    {
+        /// <summary>
+        /// None comes first so that a default value means no direction.
+        /// </summary>
+        None,
+
+        Left,
+        Top,
+
+        Right,
+        Bottom
+    }
+}
