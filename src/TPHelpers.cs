@@ -1657,7 +1657,7 @@ public static class TPHelpers
     /// <param name="value2"></param>
     /// <param name="comparer"></param>
     /// <returns></returns>
-    public static bool GenericComparison<T>(T value1, T value2, E_GenericComparison comparer) where T : IComparable
+    public static bool GenericComparison<T>(this T value1, T value2, E_GenericComparison comparer) where T : IComparable
     {
         switch (comparer)
         {

@@ -89,7 +89,7 @@ namespace CydaRex.Log
 
             Rotate(logsToKeep);
 
-            DirectoryInfo dl = Directory.CreateDirectory(Path.Combine($"{Path.GetDirectoryName(Application.consoleLogPath)}\\Logs"));
+            DirectoryInfo dl = Directory.CreateDirectory(Path.Combine($"{Path.GetDirectoryName(Application.consoleLogPath)}/Logs"));
             // The NB_OF_LOGLEVELS entry also gets a writer; it is the combined file that has no
             // level suffix.
             foreach (CLogLevel logLevel in (CLogLevel[])Enum.GetValues(typeof(CLogLevel)))
@@ -259,8 +259,8 @@ namespace CydaRex.Log
                 throw new Exception($"Invalid number of logs to keep ({logsToKeep} ??) given to the disk logger");
             }
 
-            DirectoryInfo dl = Directory.CreateDirectory(Path.Combine($"{Path.GetDirectoryName(Application.consoleLogPath)}\\Logs"));
-            DirectoryInfo old = Directory.CreateDirectory(Path.Combine($"{dl.FullName}\\Old"));
+            DirectoryInfo dl = Directory.CreateDirectory(Path.Combine($"{Path.GetDirectoryName(Application.consoleLogPath)}/Logs"));
+            DirectoryInfo old = Directory.CreateDirectory(Path.Combine($"{dl.FullName}/Old"));
 
             foreach (CLogLevel logLevel in (CLogLevel[])Enum.GetValues(typeof(CLogLevel)))
             {

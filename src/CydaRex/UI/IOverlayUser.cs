@@ -1,10 +1,8 @@
 using UnityEngine;
 
-using TPEasing;
-
 using Sirenix.OdinInspector;
 
-using Debug = TPDebugging.Logging;
+using Debug = CydaRex.TPDebug;
 
 namespace CydaRex.UI
 {

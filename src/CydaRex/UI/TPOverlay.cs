@@ -1,6 +1,5 @@
 using DG.Tweening;
 using System;
-using TPDebug;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -41,7 +40,7 @@ namespace CydaRex.UI
             {
                 if (overlayGraphic == null)
                 {
-                    if(Verbose) TPDebug.TPDebug.LogError("No Graphic referenced, so setting a color won't work...", this);
+                    if(Verbose) TPDebug.LogError("No Graphic referenced, so setting a color won't work...", this);
                     return;
                 }
 
@@ -117,7 +116,7 @@ namespace CydaRex.UI
                 overlayGraphic = GetComponentInChildren<Graphic>();
                 if(overlayGraphic == null)
                 {
-                    TPDebug.TPDebug.LogWarning("No Graphic found. The overlay can still work, but don't expect to be able to change its color (alos, chances are nothing will be displayed at all)", this);
+                    TPDebug.LogWarning("No Graphic found. The overlay can still work, but don't expect to be able to change its color (alos, chances are nothing will be displayed at all)", this);
                 }
             }
         }

@@ -8,8 +8,10 @@ namespace CydaRex.Debugging.Console
 	[Flags]
 	public enum DevConsoleCommandOptions : int
 	{
+		None					= 0,
 		CanRead					= 1 << 0,
 		CanWrite				= 1 << 1,
 		ForceStatic				= 1 << 2,
+		CanReadWrite			= CanRead | CanWrite,
 	}
 }

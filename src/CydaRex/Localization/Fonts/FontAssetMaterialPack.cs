@@ -1,6 +1,5 @@
 using System.IO;
 using TMPro;
-using TPDebug;
 using CydaRex.Localization.ScriptableObjects;
 using CydaRex.Log;
 using UnityEngine;

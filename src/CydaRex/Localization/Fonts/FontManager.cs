@@ -263,13 +263,14 @@ namespace CydaRex.Localization.Fonts
             // Lets TextMeshPro resolve font names in rich-text tags to runtime-built font assets
             // from any loaded assembly.
             TMP_Text.OnFontAssetRequest += OnFontAssetRequest;
+            Localizer.onLocalize += OnLanguageHasChanged;
         }
 
         private static void LoadMaterialsCategories()
         {
             for (int i = 0; i < FontSettings.MaterialsByImportances.Count; i++)
             {
-                EditorMaterialsDictionnary materialsDictionnary = FontSettings.MaterialsByImportances[i];
+                FontSettings.EditorMaterialsDictionnary materialsDictionnary = FontSettings.MaterialsByImportances[i];
                 // The first entry for an importance wins; later duplicates are ignored.
                 if (materialsDictionnary != null && !MaterialsByImportances.ContainsKey(materialsDictionnary.Importance))
                 {

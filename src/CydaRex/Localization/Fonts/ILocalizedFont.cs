@@ -4,8 +4,6 @@ using TMPro;
 
 using Sirenix.OdinInspector;
 
-using TPDebugging;
-
 namespace CydaRex.Localization.Fonts
 {
     /// <summary>

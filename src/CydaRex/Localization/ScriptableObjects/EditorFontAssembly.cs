@@ -1,7 +1,6 @@
 using Sirenix.OdinInspector;
 using System;
 using System.Collections.Generic;
-using CydaRex.ObjectExtend;
 using UnityEngine;
 
 namespace CydaRex.Localization.ScriptableObjects

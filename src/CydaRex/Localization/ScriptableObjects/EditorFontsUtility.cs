@@ -2,9 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using CydaRex.EditorScript;
-using CydaRex.IO;
-using CydaRex.ObjectExtend;
 using UnityEngine;
 
 #if UNITY_EDITOR
