@@ -47,6 +47,8 @@ namespace StandIn
             DG.Tweening.DOTween.Tweens.Clear();
             GUI.ResetState();
             Time.time = Time.realtimeSinceStartup = Time.deltaTime = 0f;
+            Application.systemLanguage = SystemLanguage.English;
+            Application.platform = RuntimePlatform.LinuxEditor;
         }
 
         /// <summary>Registers an asset where Resources.Load finds it, as the editor's asset database would.</summary>
