@@ -168,7 +168,7 @@ namespace CydaRex.Tests
             var action = typeof(DataByteReaderTest).GetMethods(BindingFlags.Instance | BindingFlags.NonPublic)
                 .Single(m => m.GetCustomAttribute<ContextMenu>()?.menuItem == "Test Read");
 
-            var run = new Thread(() => action.Invoke(asset, null));
+            var run = new Thread(() => action.Invoke(asset, null)) { IsBackground = true };
             run.Start();
             Assert.True(run.Join(5000), "Test Read never reached the end of the text");
         }
