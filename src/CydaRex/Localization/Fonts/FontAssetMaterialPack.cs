@@ -39,9 +39,9 @@ namespace CydaRex.Localization.Fonts
             // The name carries file, importance and category, for example "Main.ttf - Importance2
             // - Outline", and is what the style opening tag refers to.
             textMeshProFont.name = fontPath + " - " + string.Format("Importance{0}", importance) + " - " + MaterialCategory;
-            // Copies the default assembly's material of the same category, indexed by importance,
+            // Copies the default assembly's material of the same category, at this importance,
             // then points it at the new atlas so the shader samples this font's glyphs.
-            Material textMeshProFontMaterial = new Material(mainAssembly.FontAssets[importance]
+            Material textMeshProFontMaterial = new Material(mainAssembly.FontAssets.Find(x => x.Importance == importance)
                     .Materials.Find(x => x.Category == materialCategory).Material)
                 {
                     name = (MaterialCategory ?? "")

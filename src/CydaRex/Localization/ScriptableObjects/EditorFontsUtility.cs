@@ -91,6 +91,43 @@ namespace CydaRex.Localization.ScriptableObjects
         #region Private Methods
         private static void BakeMaterials(EditorFontAssembly fontAssembly, EditorFontAssembly defaultFontAssembly, IEnumerable<int> importanceLevels, Dictionary<int, List<string>> materialsTypeByImportances)
         {
+            foreach (int importance in importanceLevels)
+            {
+                EditorFontAssembly.EditorFontAssets fontData = fontAssembly.FontAssets.Find(x => x.Importance == importance);
+                EditorFontAssembly.EditorFontAssets defaultFontData = defaultFontAssembly.FontAssets.Find(x => x.Importance == importance);
+
+                // A missing importance is completed in runtime, and without a font asset there is
+                // no atlas to bake the materials on.
+                if (fontData == null || fontData.TMP_FontAsset == null)
+                {
+                    continue;
+                }
+
+                foreach (string materialCategory in materialsTypeByImportances[importance])
+                {
+                    if (fontData.Materials.Find(x => x.Category == materialCategory) != null)
+                    {
+                        continue;
+                    }
+
+                    Material defaultMaterial = defaultFontData.Materials.Find(x => x.Category == materialCategory).Material;
+
+                    if (defaultMaterial == null)
+                    {
+                        continue;
+                    }
+
+                    // Copy of the default Material of this category, sampling this font asset's
+                    // atlas, for example "Main SDF - Importance1 - Outline".
+                    Material material = new Material(defaultMaterial)
+                    {
+                        name = fontData.TMP_FontAsset.name + " - " + string.Format(Constants.FormatedImportance, importance) + " - " + materialCategory
+                    };
+                    material.SetTexture(Constants.MainTexShaderPropertyName, fontData.TMP_FontAsset.atlasTexture);
+
+                    fontData.Materials.Add(new EditorFontAssembly.MaterialWithCategory(material, materialCategory));
+                }
+            }
         }
 
         private static string GetMaterialsDirectoryPath(EditorFontAssembly.EditorFontAssets fontData)
