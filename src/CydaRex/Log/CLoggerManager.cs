@@ -40,7 +40,7 @@ namespace CydaRex.Log
             for (int index = 0; index < st.FrameCount; ++index)
             {
                 var sf = st.GetFrame(index);
-                var namespaceOfFrame = sf.GetMethod()?.DeclaringType?.Namespace;
+                var namespaceOfFrame = sf.GetMethod().DeclaringType.Namespace;
                 if (namespaceOfFrame == typeof(CLoggerManager).Namespace) continue;
 
                 StackTrace += string.Format("{0}{1} (at {2}:{3})\n", tabs,
