@@ -285,7 +285,10 @@ namespace CydaRex.Debugging
                 }
             }
 
-            // Cleared on every exit path so that the next key press can start a new attempt.
+            // Cleared on every exit path so that the next key press can start a new attempt; one
+            // frame later, since an attempt ended by its first key runs wholly inside StartCoroutine
+            // and Update would then store the finished coroutine over the cleared field.
+            yield return null;
             _validateDebugPasswordCoroutine = null;
         }
 
