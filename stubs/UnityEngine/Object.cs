@@ -240,6 +240,7 @@ namespace UnityEngine
         public Transform transform => gameObject.transform;
         public new string name { get => gameObject.name; set => gameObject.name = value; }
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }
+        public override string ToString() => name + " (" + GetType().FullName + ")";
 
         internal bool awoken;
 
