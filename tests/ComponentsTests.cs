@@ -12,29 +12,29 @@ using Upd = CydaRex.FollowPosition.E_UpdateType;
 
 namespace CydaRex.Tests
 {
-    sealed class LogRecorder : IDisposable
-    {
-        public readonly List<string> Lines = new List<string>();
-        public LogRecorder() { Application.logMessageReceivedThreaded += OnLog; }
-        void OnLog(string condition, string stackTrace, LogType type) => Lines.Add(type + ": " + condition);
-        public void Dispose() { Application.logMessageReceivedThreaded -= OnLog; }
-    }
-
-    class PhysicsRecorder : MonoBehaviour
-    {
-        public readonly List<string> Got = new List<string>();
-        void OnCollisionEnter2D(Collision2D c) => Got.Add("OnCollisionEnter2D");
-        void OnCollisionExit2D(Collision2D c) => Got.Add("OnCollisionExit2D");
-        void OnTriggerEnter2D(Collider2D c) => Got.Add("OnTriggerEnter2D");
-        void OnTriggerExit2D(Collider2D c) => Got.Add("OnTriggerExit2D");
-        void OnCollisionEnter(Collision c) => Got.Add("OnCollisionEnter");
-        void OnCollisionExit(Collision c) => Got.Add("OnCollisionExit");
-        void OnTriggerEnter(Collider c) => Got.Add("OnTriggerEnter");
-        void OnTriggerExit(Collider c) => Got.Add("OnTriggerExit");
-    }
-
     public class ComponentsTests : SceneTest
     {
+        internal sealed class LogRecorder : IDisposable
+        {
+            public readonly List<string> Lines = new List<string>();
+            public LogRecorder() { Application.logMessageReceivedThreaded += OnLog; }
+            void OnLog(string condition, string stackTrace, LogType type) => Lines.Add(type + ": " + condition);
+            public void Dispose() { Application.logMessageReceivedThreaded -= OnLog; }
+        }
+
+        internal class PhysicsRecorder : MonoBehaviour
+        {
+            public readonly List<string> Got = new List<string>();
+            void OnCollisionEnter2D(Collision2D c) => Got.Add("OnCollisionEnter2D");
+            void OnCollisionExit2D(Collision2D c) => Got.Add("OnCollisionExit2D");
+            void OnTriggerEnter2D(Collider2D c) => Got.Add("OnTriggerEnter2D");
+            void OnTriggerExit2D(Collider2D c) => Got.Add("OnTriggerExit2D");
+            void OnCollisionEnter(Collision c) => Got.Add("OnCollisionEnter");
+            void OnCollisionExit(Collision c) => Got.Add("OnCollisionExit");
+            void OnTriggerEnter(Collider c) => Got.Add("OnTriggerEnter");
+            void OnTriggerExit(Collider c) => Got.Add("OnTriggerExit");
+        }
+
         // An inactive object with the component, its serialized fields set as the inspector would.
         static T Make<T>(params (string field, object value)[] fields) where T : Component
         {

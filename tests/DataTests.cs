@@ -2,15 +2,16 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using LogRecorder = CydaRex.Tests.ComponentsTests.LogRecorder;
 using B = CydaRex.E_Bounds;
 using C = TPHelpers.E_GenericComparison;
 
 namespace CydaRex.Tests
 {
-    public class SingletonSettings : TPScriptableObjectSingleton<SingletonSettings> { }
-
     public class DataTests : SceneTest
     {
+        public class SingletonSettings : TPScriptableObjectSingleton<SingletonSettings> { }
+
         static T Asset<T>(string field, object value) where T : ScriptableObject => Set(ScriptableObject.CreateInstance<T>(), field, value);
 
         static DataFloatToIntTable Table(params float[] thresholds) =>

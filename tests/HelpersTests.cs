@@ -5,6 +5,7 @@ using CydaRex.Yield.CustomYieldInstructions;
 using StandIn;
 using UnityEngine;
 using Xunit;
+using LogRecorder = CydaRex.Tests.ComponentsTests.LogRecorder;
 using static TPHelpers;
 
 namespace CydaRex.Tests
