@@ -16,17 +16,10 @@ public class ByteReader {
 	public ByteReader(TextAsset asset) : this(asset.bytes) { }
 
 	/// <summary>
-	///     Whether there is data left to read.
-	/// </summary>
-	public bool canRead {
-		get { return offset < text.Length; }
-	}
-
-	/// <summary>
 	///     Returns the fields of the next row, or null once the data is read. Rows end at \n or \r\n.
 	/// </summary>
 	public BetterList<string> ReadCSV() {
-		if (!canRead) return null;
+		if (offset >= text.Length) return null;
 
 		var fields = new BetterList<string>();
 		var field = new StringBuilder();

@@ -44,6 +44,8 @@ namespace StandIn
             OpenedUrls.Clear();
             DrawnTexts.Clear();
             Gizmos.Drawn.Clear();
+            Gizmos.color = Color.white;
+            Gizmos.matrix = Matrix4x4.identity;
             DG.Tweening.DOTween.Tweens.Clear();
             GUI.ResetState();
             Time.time = Time.realtimeSinceStartup = Time.deltaTime = 0f;

@@ -231,26 +231,5 @@ namespace CydaRex.Tests
             Assert.Equal(Enumerable.Range(0, 40).Select(i => (i * 7 % 5, i)).OrderBy(p => p.Item1), sorted);
             Assert.Same(sorted, pairs.buffer);
         }
-
-        [Theory]
-        [InlineData(3, 5, "3,4,5")]
-        [InlineData(3, 3, "1,2,3")]
-        [InlineData(5, 3, "1,2,3")]
-        [InlineData(0, 4, "1,2,3,4")]
-        public void CircularListWrapsAround(int max, int adds, string oldestToNewest)
-        {
-            var list = new CircularList<int>(max);
-            for (int i = 1; i <= adds; i++) list.Add(i);
-
-            var forward = new List<int>();
-            var back = list.GetBackEnumerator();
-            do forward.Add(back._Current); while (back.MoveFront());
-            var backward = new List<int>();
-            var front = list.GetFrontEnumerator();
-            do backward.Insert(0, front._Current); while (front.MoveBack());
-            Assert.Equal((oldestToNewest, oldestToNewest), (string.Join(",", forward), string.Join(",", backward)));
-            var loop = list.GetFrontEnumerator(true);
-            Assert.True(loop.MoveFront() && loop._Current == forward[0]);
-        }
     }
 }

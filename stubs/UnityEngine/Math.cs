@@ -119,20 +119,6 @@ namespace UnityEngine
             AxisAngle(Vector3.up, y) * AxisAngle(new Vector3(1, 0, 0), x) * AxisAngle(Vector3.forward, z);
         public static Quaternion Euler(Vector3 euler) => Euler(euler.x, euler.y, euler.z);
 
-        public Vector3 eulerAngles
-        {
-            get
-            {
-                Vector3 f = this * Vector3.forward, u = this * Vector3.up;
-                float ex = Mathf.Asin(Mathf.Clamp(-f.y, -1f, 1f)) * Mathf.Rad2Deg;
-                float ey = Mathf.Atan2(f.x, f.z) * Mathf.Rad2Deg;
-                Quaternion noRoll = Euler(ex, ey, 0f);
-                Vector3 up0 = noRoll * Vector3.up, right0 = noRoll * new Vector3(1, 0, 0);
-                float ez = Mathf.Atan2(-Vector3.Dot(u, right0), Vector3.Dot(u, up0)) * Mathf.Rad2Deg;
-                return new Vector3((ex + 360f) % 360f, (ey + 360f) % 360f, (ez + 360f) % 360f);
-            }
-        }
-
         public static Quaternion LookRotation(Vector3 forward)
         {
             if (forward.sqrMagnitude < 1e-10f) return identity;
@@ -279,7 +265,6 @@ namespace UnityEngine
         public Vector3 scale;
         public static Matrix4x4 identity => TRS(Vector3.zero, Quaternion.identity, Vector3.one);
         public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s) => new Matrix4x4 { position = pos, rotation = q, scale = s };
-        public Vector3 MultiplyPoint(Vector3 point) => position + rotation * Vector3.Scale(scale, point);
     }
 
     public struct Keyframe

@@ -141,8 +141,7 @@ namespace UnityEngine
                 return rect;
             }
             foreach (RequireComponent require in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var required in new[] { require.m_Type0, require.m_Type1, require.m_Type2 })
-                    if (required != null && GetComponent(required) == null) AddComponent(required);
+                if (GetComponent(require.m_Type0) == null) AddComponent(require.m_Type0);
             var component = (Component)Activator.CreateInstance(componentType);
             Attach(component);
             if (activeInHierarchy) component.OnObjectActivated();
@@ -343,10 +342,8 @@ namespace UnityEngine
         }
     }
 
-    public class YieldInstruction { }
-
     /// <summary>A running coroutine: a stack of enumerators, the innermost one stepped first.</summary>
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         readonly MonoBehaviour owner;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();

@@ -15,7 +15,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
         public void Invoke() { foreach (var call in listeners.ToArray()) call(); }
     }
 
@@ -23,7 +22,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => listeners.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
         public void Invoke(T0 arg0) { foreach (var call in listeners.ToArray()) call(arg0); }
     }
 }
@@ -35,13 +33,11 @@ namespace UnityEngine.EventSystems
     public class PointerEventData
     {
         public PointerEventData(EventSystem eventSystem) { }
-        public Vector2 position { get; set; }
     }
 
-    public interface IEventSystemHandler { }
-    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
-    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
-    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+    public interface IPointerEnterHandler { void OnPointerEnter(PointerEventData eventData); }
+    public interface IPointerExitHandler { void OnPointerExit(PointerEventData eventData); }
+    public interface IPointerClickHandler { void OnPointerClick(PointerEventData eventData); }
 
     public class UIBehaviour : MonoBehaviour { }
 }
@@ -96,14 +92,12 @@ namespace UnityEngine.UI
     public abstract class LayoutGroup : EventSystems.UIBehaviour
     {
         readonly List<RectTransform> children = new List<RectTransform>();
-        readonly Vector2[] minSize = new Vector2[1], preferredSize = new Vector2[1];
+        readonly Vector2[] preferredSize = new Vector2[1];
 
         public RectOffset padding = new RectOffset();
         protected List<RectTransform> rectChildren => children;
         protected RectTransform rectTransform => transform as RectTransform;
 
-        public float minWidth => minSize[0].x;
-        public float minHeight => minSize[0].y;
         public float preferredWidth => preferredSize[0].x;
         public float preferredHeight => preferredSize[0].y;
 
@@ -121,7 +115,6 @@ namespace UnityEngine.UI
 
         protected void SetLayoutInputForAxis(float totalMin, float totalPreferred, float totalFlexible, int axis)
         {
-            minSize[0][axis] = totalMin;
             preferredSize[0][axis] = totalPreferred;
         }
 
