@@ -11,7 +11,7 @@ using UnityEngine.UI;
 
 namespace UnityEngine.TextCore.LowLevel
 {
-    public enum GlyphRenderMode { SMOOTH = 4121, SDFAA = 4169 }
+    public enum GlyphRenderMode { SDFAA = 4169 }
 }
 
 namespace TMPro
@@ -41,7 +41,7 @@ namespace TMPro
             if (font == null || !File.Exists(font.path)) return null;
             var asset = CreateInstance<TMP_FontAsset>();
             asset.name = font.name;
-            asset.atlasTexture = new Texture2D(atlasWidth, atlasHeight, TextureFormat.Alpha8, false);
+            asset.atlasTexture = new Texture2D(atlasWidth, atlasHeight, TextureFormat.ARGB32, false);
             return asset;
         }
     }

@@ -70,12 +70,12 @@ namespace UnityEngine
         public int height { get; protected set; }
     }
 
-    public enum TextureFormat { Alpha8 = 1, ARGB32 = 5, RGBA32 = 4 }
+    public enum TextureFormat { ARGB32 = 5 }
 
     public class Texture2D : Texture
     {
         Color[] pixels;
-        public Texture2D(int width, int height, TextureFormat textureFormat = TextureFormat.RGBA32, bool mipChain = true)
+        public Texture2D(int width, int height, TextureFormat textureFormat = TextureFormat.ARGB32, bool mipChain = true)
         {
             this.width = width;
             this.height = height;

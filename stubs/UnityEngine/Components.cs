@@ -21,7 +21,6 @@ namespace UnityEngine
         public float speed { get; set; } = 1f;
         /// <summary>True once the animator has been active, as the engine's is after its first enable.</summary>
         public bool isInitialized => awoken;
-        public bool inTransition { get; set; }
 
         /// <summary>FNV-1a hash of the name.</summary>
         public static int StringToHash(string name)
@@ -50,7 +49,8 @@ namespace UnityEngine
         }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => state;
-        public bool IsInTransition(int layerIndex) => inTransition;
+        /// <summary>No transitions: the host moves the animator from state to state at once.</summary>
+        public bool IsInTransition(int layerIndex) => false;
     }
 
     /// <summary>Legacy animation: only which clip plays, by name.</summary>

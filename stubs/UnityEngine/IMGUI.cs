@@ -48,16 +48,9 @@ namespace UnityEngine
     public class GUISkin : ScriptableObject
     {
         public GUIStyle label = new GUIStyle { name = "label" };
-        public GUIStyle[] customStyles = new GUIStyle[0];
-
-        /// <summary>The named style; a plain default one when the skin has none of that name.</summary>
-        public GUIStyle GetStyle(string styleName)
-        {
-            if (string.Equals(styleName, "label", StringComparison.OrdinalIgnoreCase)) return label;
-            foreach (var style in customStyles)
-                if (string.Equals(style.name, styleName, StringComparison.OrdinalIgnoreCase)) return style;
-            return new GUIStyle { name = styleName };
-        }
+        /// <summary>The label style, or a plain default style of that name.</summary>
+        public GUIStyle GetStyle(string styleName) =>
+            string.Equals(styleName, "label", StringComparison.OrdinalIgnoreCase) ? label : new GUIStyle { name = styleName };
     }
 
     public sealed class GUILayoutOption { }
