@@ -71,6 +71,7 @@ public class CircularList<T>
         // The limit is raised to at least the initial count, so no initial items fall outside the
         // ring.
         _maxLength = maxLength > 0 ? Mathf.Max(maxLength, _list.Count) : 0;
+        _currentAddPosition = (_maxLength > 0 && _list.Count >= _maxLength) ? 0 : _list.Count;
     }
 
     public int _MaxCount { get { return _maxLength; } }

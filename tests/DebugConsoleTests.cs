@@ -298,6 +298,20 @@ namespace CydaRex.Tests
             Assert.Equal(list._Count - 1, loop._CurrentIndex);
             Assert.Equal(added > 0 ? newestFirst.Split(',')[0] : "0", loop._Current.ToString());
         }
+
+        [Theory]
+        [InlineData(0, "a,b", "a,b,z")]
+        [InlineData(5, "a,b", "a,b,z")]
+        [InlineData(3, "a,b,c", "b,c,z")]
+        public void CircularListFromACollectionAddsAfterItsItems(int maxLength, string items, string oldestFirst)
+        {
+            var list = new CircularList<string>(items.Split(','), maxLength);
+            list.Add("z");
+            var seen = new List<string>();
+            var e = list.GetBackEnumerator();
+            do seen.Add(e._Current); while (e.MoveFront());
+            Assert.Equal(oldestFirst, string.Join(",", seen));
+        }
     }
 }
 

@@ -153,6 +153,9 @@ namespace CydaRex.Tests
 
             FontManager.OnAssemblyIndexHasChanged(1);
             Assert.Equal("Body<i></i> Title<font=\"Latin20\" material=\"Latin20Outline\"></font>", tags());
+
+            Localizer.language = "French";
+            Assert.Equal("Body<i></i> Title<font=\"Fr0\" material=\"Fr0Outline\"></font>", tags());
         }
 
         [Fact]
@@ -197,6 +200,22 @@ namespace CydaRex.Tests
             label.SetTargettedFontAssemblyIndex("Unknown");
             AssertFont(fr, "Outline", text);
             Assert.Equal("Fr", text.text);
+        }
+
+        [Fact]
+        public void FontAssemblyLabelKeepsTheImportanceOfItsText()
+        {
+            Settings();
+            var text = Text("Default", typeof(FontAssemblyLabel));
+            text.font = FontOf(latin, 1);
+            text.fontSharedMaterial = MatOf(latin, 1, "Default");
+            Set(text.GetComponent<FontAssemblyLabel>(), "textMeshPro", text);
+            text.gameObject.SetActive(true);
+            Loop.Frame();
+            Assert.Same(FontOf(latin, 1), text.font);
+
+            text.GetComponent<FontAssemblyLabel>().SetTargettedFontAssemblyIndex(1);
+            Assert.Same(FontOf(latin2, 1), text.font);
         }
 
         LocalizedFont Child(Transform parent)
@@ -288,6 +307,7 @@ namespace CydaRex.Tests
                 Assert.Equal("Disk_0", id);
 
                 Assert.False(new FontAssetMaterialPack(font, "Default", 0).IsValid);
+                Assert.Empty(new FontAssets(0, "Gone", dir, "Missing.ttf").FontAssetMaterialPacks);
                 Assert.Contains(logs, l => l.Contains("Material shoudn't be null"));
             }
             finally

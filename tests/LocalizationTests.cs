@@ -154,7 +154,7 @@ namespace CydaRex.Tests
             Localizer.SelectPreviousLanguage();
             Assert.Equal("Titre", text.text);
 
-            Assert.Equal(new[] { "KEY", "English", "French" }, LocalizationUtils.GetLanguageIds());
+            Assert.Equal(new[] { "English", "French" }, LocalizationUtils.GetLanguageIds());
         }
 
         // -------- ByteReader, DataByteReaderTest --------
@@ -255,14 +255,17 @@ namespace CydaRex.Tests
             Assert.Equal("hat", File.ReadAllText(path));
         }
 
-        [Fact]
-        public void DownloadCsvCoroutineWithoutSavingOnlyGivesTheTextToTheCallback()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void DownloadWithoutSavingOnlyGivesTheTextToTheCallback(bool blocking)
         {
             Serve("doc", "3", "KEY,English\n");
             string path = Path.Combine(temp, "unsaved", "Loc.csv");
             string received = null;
 
-            RunCoroutine(DataDownloadGSheetCsv.DownloadCsvCoroutine("doc", "3", path, text => received = text, false));
+            if (blocking) DataDownloadGSheetCsv.DownloadCsv("doc", "3", path, text => received = text, false);
+            else RunCoroutine(DataDownloadGSheetCsv.DownloadCsvCoroutine("doc", "3", path, text => received = text, false));
 
             Assert.Equal("KEY,English\n", received);
             Assert.False(Directory.Exists(Path.Combine(temp, "unsaved")));

@@ -225,8 +225,8 @@ namespace CydaRex
 				return;
 			}
 
-				// The file is always written here; there is no callback call and the saveAsset
-				// flag is ignored.
+				if (callback != null) callback(download.text);
+				if (!saveAsset) return;
 				if (!string.IsNullOrEmpty(destAssetFilePath))
 				{
 					try

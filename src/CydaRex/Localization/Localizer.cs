@@ -5,7 +5,7 @@ using UnityEngine;
 namespace CydaRex.Localization
 {
 	/// <summary>
-	/// Localized texts by key, read from a CSV whose header is "KEY,&lt;language&gt;,&lt;language&gt;...".
+	/// Localized texts by key, read from a CSV whose header is ",&lt;language&gt;,&lt;language&gt;..." (the keys' column unnamed).
 	/// The file named by Constants.__LOCALIZATION_FILENAME is loaded from Resources on first use.
 	/// </summary>
 	public static class Localizer

@@ -30,9 +30,7 @@ namespace CydaRex.Localization.Fonts
             // The index must be valid for CurrentFontAssemblies, or the list lookup throws.
             FontAssembly targetedFontAssembly = FontManager.CurrentFontAssemblies[targettedFontAssemblyIndex];
 
-            // Uses importance 0 and the set's first font, unlike the Id overload, which uses this
-            // label's importance.
-            if (targetedFontAssembly.FontAssets[0].FontAsset != textMeshPro.font && FontManager.TryGetFontAndMaterial(materialCategory, 0, targetedFontAssembly, out Material material, out TMP_FontAsset font, out string fontAssetId))
+            if (targetedFontAssembly.FontAssets[0].FontAsset != textMeshPro.font && FontManager.TryGetFontAndMaterial(materialCategory, importance, targetedFontAssembly, out Material material, out TMP_FontAsset font, out string fontAssetId))
             {
                 textMeshPro.font = font;
                 textMeshPro.fontMaterial = material;
@@ -102,9 +100,8 @@ namespace CydaRex.Localization.Fonts
                 FontAssets fontAssets = targetedFontAssembly.FontAssets.Find(x => x.Importance == importance);
 
                 // fontAssetId is still null on first Start, so the font is always applied once
-                // when TryGetFontAndMaterial succeeds; it looks up importance 0, not the label's
-                // importance.
-                if (this.fontAssetId != fontAssets.Id && FontManager.TryGetFontAndMaterial(materialCategory, 0, targetedFontAssembly, out Material material, out TMP_FontAsset font, out string fontAssetId))
+                // when TryGetFontAndMaterial succeeds.
+                if (this.fontAssetId != fontAssets.Id && FontManager.TryGetFontAndMaterial(materialCategory, importance, targetedFontAssembly, out Material material, out TMP_FontAsset font, out string fontAssetId))
                 {
                     textMeshPro.font = font;
                     textMeshPro.fontMaterial = material;

@@ -36,6 +36,10 @@ namespace CydaRex.Localization.Fonts
                     GlyphRenderMode.SDFAA,
                     1024,
                     1024);
+            if (textMeshProFont == null)
+            {
+                return;
+            }
             // The name carries file, importance and category, for example "Main.ttf - Importance2
             // - Outline", and is what the style opening tag refers to.
             textMeshProFont.name = fontPath + " - " + string.Format("Importance{0}", importance) + " - " + MaterialCategory;

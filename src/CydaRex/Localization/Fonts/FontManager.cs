@@ -122,6 +122,7 @@ namespace CydaRex.Localization.Fonts
                 // A new language starts at its first assembly, since the old index may be out of
                 // range.
                 fontAssemblyIndex = 0;
+                TMP_StyleHacker.RefreshStyleSheet();
                 if (OnFontAssemblyChanged != null)
                 {
                     OnFontAssemblyChanged();

@@ -52,6 +52,8 @@ namespace CydaRex.Localization.ScriptableObjects
 
             public List<EditorFontAssembly> FontAssemblies;
 
+            public string Languages => string.Join(", ", LanguageNames);
+
             public IEnumerable<string> GetLanguageIds()
             {
                 return LocalizationUtils.GetLanguageIds();
@@ -82,6 +84,8 @@ namespace CydaRex.Localization.ScriptableObjects
             public int Importance;
 
             public List<string> MaterialCategories;
+
+            public string CurrentLangueName => "Importance " + Importance;
 
             public IEnumerable<string> GetMaterialCategories()
             {
@@ -213,6 +217,26 @@ namespace CydaRex.Localization.ScriptableObjects
         public IEnumerable<string> GetLanguageIds()
         {
             return LocalizationUtils.GetLanguageIds();
+        }
+
+        private void AddLanguageAndFontAssembly()
+        {
+            languagesAndFontAssemblies.Add(new EditorLanguageFontAssembly { LanguageNames = new List<string>(), FontAssemblies = new List<EditorFontAssembly>() });
+        }
+
+        private void AddMaterial()
+        {
+            materialsByImportance.Add(new EditorMaterialsDictionnary { Importance = materialsByImportance.Count, MaterialCategories = new List<string>() });
+        }
+
+        private void BeginDrawChoppingBlockElement(int index)
+        {
+            GUILayout.BeginVertical("box");
+        }
+
+        private void EndDrawChoppingBlockElement(int index)
+        {
+            GUILayout.EndVertical();
         }
 
         /// <summary>
