@@ -137,7 +137,7 @@ public class BetterList<T> {
 
 		// Only the first size slots are searched, never the spare capacity.
 		for (var i = 0; i < size; ++i)
-			if (buffer[i].Equals(item))
+			if (EqualityComparer<T>.Default.Equals(buffer[i], item))
 				return true;
 
 		return false;
@@ -150,7 +150,7 @@ public class BetterList<T> {
 		if (buffer == null) return -1;
 
 		for (var i = 0; i < size; ++i)
-			if (buffer[i].Equals(item))
+			if (EqualityComparer<T>.Default.Equals(buffer[i], item))
 				return i;
 
 		return -1;

@@ -68,14 +68,16 @@ public class TPAnimatedDisplay : MonoBehaviour
             yield break;
         }
 
-        // In the target state already: stop unless a display coroutine is still running, which is
-        // stopped and replaced so the latest request wins.
+        // In the target state already: stop unless a display coroutine is still running. A running
+        // one, for either state, is stopped and replaced so the latest request wins.
         if ((display && _IsDisplayed) || (!display && _IsHidden)) {
             if (_displayCoroutine == null) {
                 yield break;
             } else {
                 StopCoroutine(_displayCoroutine);
             }
+        } else if (_displayCoroutine != null) {
+            StopCoroutine(_displayCoroutine);
         }
 
         // The handle is kept so a later call can stop it, and yielding it lets callers wait on

@@ -1521,7 +1521,7 @@ public static class TPHelpers
             for (int col = colMin; col <= colMax; ++col)
             {
                 // If searched term is found, return it
-                if (target[row, col] == searchTerm)
+                if (Equals(target[row, col], searchTerm))
                 {
                     return target[row, col];
                 }
@@ -1598,8 +1598,8 @@ public static class TPHelpers
     /// <returns></returns>
     public static object GetDefault<T>(this T var)
     {
-        // The runtime type of the value is used, not T. The value must therefore be non-null.
-        var type = var.GetType();
+        // The runtime type of the value is used, or T when the value is null.
+        var type = var == null ? typeof(T) : var.GetType();
         if (type.IsValueType)
         {
             return Activator.CreateInstance(type);

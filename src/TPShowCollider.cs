@@ -37,8 +37,8 @@ public class TPShowCollider : MonoBehaviour
                 else
                 {
                     Gizmos.DrawCube(cc.center, new Vector3(0.0f, cc.height, 0.0f));
-                    Gizmos.DrawSphere(cc.center + Vector3.up / cc.height, cc.radius);
-                    Gizmos.DrawSphere(cc.center - Vector3.up / cc.height, cc.radius);
+                    Gizmos.DrawSphere(cc.center + Vector3.up * (cc.height / 2 - cc.radius), cc.radius);
+                    Gizmos.DrawSphere(cc.center - Vector3.up * (cc.height / 2 - cc.radius), cc.radius);
                 }
             }
         }

@@ -24,6 +24,8 @@ public abstract class TPTimedRangedAnim : MonoBehaviour
         get; private set;
     }
 
+    private bool _isPlaying;
+
     protected void Awake() {
         // -1 asks for a random phase; other values are clamped to [0,1], so 1.5 becomes 1.
         if (TimeOffset == -1) {
@@ -38,6 +40,11 @@ public abstract class TPTimedRangedAnim : MonoBehaviour
     }
 
     protected void Update() {
+        // Nothing moves until StartAnim has run, as when IsInitiallyPlaying is off.
+        if (!_isPlaying) {
+            return;
+        }
+
         // Example: Duration 2, TimeOffset 0.25 and 1 s elapsed give 0.75.
         _elapsedTime01 = Mathf.Clamp01((Time.time - _startTime) / Duration + TimeOffset);
         OnUpdate();
@@ -48,6 +55,7 @@ public abstract class TPTimedRangedAnim : MonoBehaviour
     }
 
     public void StartAnim(bool init = false) {
+        _isPlaying = true;
         _startTime = Time.time;
 
         if (init) {

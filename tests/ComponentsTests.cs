@@ -197,6 +197,12 @@ namespace CydaRex.Tests
             Assert.Equal(10f, anim.transform.position.x, 4);
             Loop.Frame(0.25f);
             Assert.Equal(xQuarterBack, anim.transform.position.x, 4);
+
+            var idle = Make<TPPositionAnim>(("IsInitiallyPlaying", false), ("posBOffset", new Vector3(10, 0, 0)));
+            idle.transform.position = new Vector3(3, 0, 0);
+            idle.gameObject.SetActive(true);
+            Loop.Frame(0.25f);
+            Assert.Equal(3f, idle.transform.position.x);
         }
 
         [Fact]
@@ -296,6 +302,15 @@ namespace CydaRex.Tests
             animator.Play("Hidden");
             Loop.Frames(2);
             Assert.True(hidden);
+
+            // A hide asked for while a display is in flight replaces it, and the display's caller is let go.
+            shown = hidden = false;
+            display.StartCoroutine(TPHelpers.DelayAction(display.Display(true), () => shown = true));
+            animator.Play("Appear");
+            display.StartCoroutine(TPHelpers.DelayAction(display.Display(false), () => hidden = true));
+            animator.Play("Hidden");
+            Loop.Frames(3);
+            Assert.True(shown && hidden);
 
             display.SetState(true);
             Assert.False(animator.GetBool("Hide"));

@@ -94,7 +94,9 @@ namespace CydaRex.Tests
             int output = 7;
             using var logs = new LogRecorder();
             Assert.True(!new int[0].RandomElement(ref output) && output == 0 && new List<string>().RandomElement() == null);
-            Assert.Equal(2, logs.Lines.Count(l => l.StartsWith("Error: RandomElement()")));
+            string text = null;
+            Assert.True(!new string[0].RandomElement(ref text) && !new List<string>().RandomElement(ref text) && text == null);
+            Assert.Equal(4, logs.Lines.Count(l => l.StartsWith("Error: RandomElement()")));
         }
 
         [Fact]
@@ -203,6 +205,7 @@ namespace CydaRex.Tests
             TPFlagsHelper.Unset(ref flags, Abilities.Jump);
             Assert.True(flags == Abilities.Fly && !TPFlagsHelper.IsSet(flags, Abilities.None));
             TPFlagsHelper.SetToZero(ref flags);
+            Assert.Equal(2.5, new object[,] { { 1, "a" }, { 2.5, "b" } }.Find(2.5));
             Assert.True(TPFlagsHelper.IsSet(flags, Abilities.None));
         }
 
@@ -223,6 +226,8 @@ namespace CydaRex.Tests
             list.RemoveAt(9);
             Assert.Equal("b", list.Pop());
             Assert.Equal(("cdef", 2, false), (string.Concat(list.buffer.Take(list.size)), list.IndexOf("e"), list.Contains("b")));
+            list.Insert(0, null);
+            Assert.Equal((3, true, 0), (list.IndexOf("e"), list.Contains("f"), list.IndexOf(null)));
 
             var pairs = new BetterList<(int key, int order)>();
             for (int i = 0; i < 40; i++) pairs.Add((i * 7 % 5, i));
