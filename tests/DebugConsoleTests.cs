@@ -15,7 +15,7 @@ namespace CydaRex.Tests
         [DevConsoleCommand]
         string Fire(int count, bool loud = false, Mood mood = Mood.Calm) => name + " fired " + count + (loud ? " loudly " : " ") + mood;
 
-        // The explicit "--1" is registered first, so the third overload, numbered "--1" too, clashes with it.
+        // The explicit "--1" is registered first, so the third overload, first numbered "--1" too, gets "--2".
         [DevConsoleCommand(Specifier = "1")]
         static string Ping() => "first";
         [DevConsoleCommand]
@@ -29,7 +29,7 @@ namespace CydaRex.Tests
     public class Hoist { public void Lift() { } }
     public class Part : MonoBehaviour { }
     public class SubPart : Part { }
-    public class Gauge : MonoBehaviour { }
+    public class Gauge : Part { }
 
     [CanConvertTo(typeof(Part), CanConvertSubClass = true)]
     public class PartConverter : StringConverter
@@ -90,6 +90,16 @@ namespace CydaRex.Tests
         }
 
         [Fact]
+        public void TypingIntoTheCommandLineNeverMatchesAnUnsetCloseKey()
+        {
+            BuildScene();
+            OpenConsole();
+            console.CloseKey = KeyCode.None;
+            Loop.Type("?");
+            Assert.True(console.Visible);
+        }
+
+        [Fact]
         public void FrenchSystemLanguageMakesQuoteTheConsoleKey()
         {
             Application.systemLanguage = SystemLanguage.French;
@@ -123,7 +133,11 @@ namespace CydaRex.Tests
             Send("Fire T1 two");
             Assert.EndsWith("<color=red>Error</color> : parameter <b>two</b> cannot be converted to <b>System.Int32</b>\n", Log);
             Send("Ping --1");
-            Assert.Contains("> Ping --1\nThere are multiple compatible commands :\n- Ping", Log);
+            Send("Ping --2 x");
+            Assert.EndsWith("> Ping --1\nfirst\n> Ping --2 x\nthird\n", Log);
+            var unheard = new DevConsoleCommandsManager();
+            unheard.RegisterAssemblyCommands(typeof(Turret).Assembly);
+            Assert.Equal(string.Empty, unheard.Execute("Nobody"));
         }
 
         [Fact]
@@ -231,7 +245,7 @@ namespace CydaRex.Tests
             Add(typeof(Crane), "fast");
             Add(typeof(Crane), "fast");
             Assert.Equal(new[] { null, "--1", "--2", "--fast", "--fast1" }, commands.Select(c => c.Specifier));
-            Assert.Equal("Lift", crane.GetName());
+            Assert.Equal(("Lift", "Lift --1"), (crane.GetName(), commands[1].GetName()));
 
             var hoist = Add(typeof(Hoist));
             Assert.Equal(new[] { "Crane.Lift", "Hoist.Lift" }, new[] { crane.GetName(), hoist.GetName() });
@@ -247,8 +261,8 @@ namespace CydaRex.Tests
             Assert.IsType<StringToComponentConverter<SubPart>>(DefaultStringConverters.GetConverter(typeof(SubPart)));
             Assert.Null(DefaultStringConverters.GetConverter(typeof(Vector3)));
 
-            DefaultStringConverters.TryAddConverter(typeof(PartConverter));
             DefaultStringConverters.TryAddConverter(typeof(GaugeConverter));
+            DefaultStringConverters.TryAddConverter(typeof(PartConverter));
             Assert.IsType<PartConverter>(DefaultStringConverters.GetConverter(typeof(SubPart)));
             Assert.IsType<GaugeConverter>(DefaultStringConverters.GetConverter(typeof(Gauge)));
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -122,6 +123,8 @@ namespace CydaRex.Tests
         [Fact]
         public void StartWritesLevelAndCombinedFilesRotatesThemAndRefusesZeroToKeep()
         {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
             Run(3);
             Assert.Equal(new[] { "Game.log", "Game_DETAILED.log", "Game_MAJOR.log", "Game_NORMAL.log" },
                 Directory.GetFiles(Logs).Select(Path.GetFileName).OrderBy(f => f, StringComparer.Ordinal));
@@ -139,6 +142,7 @@ namespace CydaRex.Tests
             Assert.Contains("warned", File.ReadAllText(Path.Combine(Logs, "Old", "Game_NORMAL.1.log")));
             Assert.DoesNotContain("warned", Read("Game_NORMAL.log"));
             Assert.Throws<Exception>(() => Run(0));
+            CultureInfo.CurrentCulture = culture;
         }
 
         [Theory]

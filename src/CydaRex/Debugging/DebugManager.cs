@@ -189,7 +189,12 @@ namespace CydaRex.Debugging
         public void Init()
         {
             // Each setter raises its change event, so subscribers get the startup values.
+#if UNITY_EDITOR
             DebugMode       = _debugModeOnStart;
+#else
+            // Debug mode is always off on startup in builds.
+            DebugMode       = false;
+#endif
             InputsEnabled   = _inputsOnStart;
             FpsEnabled      = _fpsOnStart;
 

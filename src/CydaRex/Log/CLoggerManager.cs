@@ -186,8 +186,8 @@ namespace CydaRex.Log
             // This timestamp format is the one the pattern in Write matches; changing one without
             // the other makes the logger's own messages get written twice.
             string ts = applyStyle ?
-                $"<b>{enrichedLog.Timestamp.ToString("dd/MM/yyyy HH:mm:ss.fff")}</b>"
-                : enrichedLog.Timestamp.ToString("dd/MM/yyyy HH:mm:ss.fff");
+                $"<b>{enrichedLog.Timestamp.ToString("dd/MM/yyyy HH:mm:ss.fff", System.Globalization.CultureInfo.InvariantCulture)}</b>"
+                : enrichedLog.Timestamp.ToString("dd/MM/yyyy HH:mm:ss.fff", System.Globalization.CultureInfo.InvariantCulture);
             object log = applyStyle ?
                 ApplyStyle(enrichedLog) :
                 enrichedLog.Log;

@@ -61,11 +61,12 @@ namespace CydaRex.Debugging.Console
             {
                 foreach(CanConvertToAttribute attribute in _converterTypes[i].GetCustomAttributes(typeof(CanConvertToAttribute), false))
                 {
-                    // An exact type match ends the inner loop, but the outer loop keeps going, so
-                    // a later subclass match can still replace this converter.
+                    // An exact type match ends the inner loop, but the outer loop keeps going: a
+                    // later exact match replaces this converter, a subclass match never does.
                     if(attribute._ConvertibleToType == typeToConvert)
                     {
                         converterType = _converterTypes[i];
+                        converterAttribute = attribute;
                         break;
                     }
 

@@ -207,7 +207,7 @@ namespace CydaRex.Debugging.Console
                     {
                         GUILayout.Label(enumerator._Current, enumerator._CurrentIndex == _autoCompleteTextsEnumerator._CurrentIndex ? __SelectedAutoCompleteLabelStyle : __AutoCompleteLabelStyle, GUILayout.ExpandWidth(false), GUILayout.ExpandHeight(false));
                         enumerator.MoveFront();
-                    } while (enumerator._CurrentIndex != _displayedAutoCompleteTextsIndexRange.y);
+                    } while (enumerator._CurrentIndex != _displayedAutoCompleteTextsIndexRange.y && _displayedAutoCompleteTextsIndexRange.x != _displayedAutoCompleteTextsIndexRange.y);
                     // The loop stops before drawing y, so y is drawn here, unless the range holds
                     // a single item already drawn.
                     if (_displayedAutoCompleteTextsIndexRange.x != _displayedAutoCompleteTextsIndexRange.y)
@@ -358,7 +358,8 @@ namespace CydaRex.Debugging.Console
                     eventType.Use();
                 }
 
-                if (Event.current.keyCode == CloseKey)
+                // Typed characters come with no key code, so they never match an unset CloseKey.
+                if (Event.current.keyCode != KeyCode.None && Event.current.keyCode == CloseKey)
                 {
                     Visible = false;
                 }

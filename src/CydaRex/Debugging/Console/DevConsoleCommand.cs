@@ -90,6 +90,8 @@ namespace CydaRex.Debugging.Console
 								Specifier = otherCommands[i].Specifier.Substring(0, otherCommands[i].Specifier.Length - numString.Length) + num;
 							}
 							TPDebug.LogWarning(string.Format("Specifier conflict for {0} : Generating a different one {1}\n", otherCommands[i].GetName(), Specifier));
+							// The new specifier may equal an earlier command's, so the check starts over.
+							i = -1;
 						}
 					}
 					else
@@ -116,7 +118,7 @@ namespace CydaRex.Debugging.Console
 		}
 
 		public string GetName()
-			=> GetName(NameDepth, string.IsNullOrEmpty(Specifier));
+			=> GetName(NameDepth, !string.IsNullOrEmpty(Specifier));
 
 		public string GetName(E_NameDepth depth, bool withSpecifier)
 		{

@@ -144,7 +144,7 @@ namespace CydaRex.Debugging.Console
 			MethodInfo propertyMethod = nbarguments == 0 ? (_CanRead ? _propertyInfo.GetGetMethod(true) : null) : (_CanWrite ? _propertyInfo.GetSetMethod(true) : null);
 			if(propertyMethod is null)
 			{
-				return $"<color=red>Error</color> : this property doesn't have a </b>{(nbarguments == 0 ? "get" : "set")}<b> method";
+				return $"<color=red>Error</color> : this property doesn't have a <b>{(nbarguments == 0 ? "get" : "set")}</b> method";
 			}
 
 			// A getter has no parameters so the loop is skipped. A setter converts its single

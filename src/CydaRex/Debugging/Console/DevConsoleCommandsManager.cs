@@ -192,9 +192,8 @@ namespace CydaRex.Debugging.Console
                 }
                 else
                 {
-                    // Input that matches no command is raised as an event. With no subscriber the
-                    // event is null and this call throws.
-                    CommandEmitted(splittedCommand);
+                    // Input that matches no command is raised as an event, when anything listens.
+                    CommandEmitted?.Invoke(splittedCommand);
                 }
             }
 
