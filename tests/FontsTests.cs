@@ -137,6 +137,7 @@ namespace CydaRex.Tests
         {
             Settings(canOverrideStyles: true);
             Set(settings, "stylesOverridable", new List<FontSettings.EditorStyleOverrideDatas> {
+                new FontSettings.EditorStyleOverrideDatas { StyleKey = "Body", MaterialCategory = "Glow", Importance = 0 },
                 new FontSettings.EditorStyleOverrideDatas { StyleKey = "Title", MaterialCategory = "Outline", Importance = 0 } });
             TMP_Settings.defaultStyleSheet = ScriptableObject.CreateInstance<TMP_StyleSheet>();
             Styles(TMP_Settings.defaultStyleSheet).AddRange(new[] { NewStyle("Title", "<b>", "</b>"), NewStyle("Body", "<i>", "</i>") });
@@ -192,6 +193,8 @@ namespace CydaRex.Tests
             label.SetTargettedFontAssemblyIndex(1);
             AssertFont(latin2, "Outline", text);
             Assert.Equal("Latin2", text.text);
+            label.SetTargettedFontAssemblyIndex("Latin");
+            AssertFont(latin, "Outline", text);
 
             label.SetTargettedFontAssemblyIndex("Fr");
             AssertFont(fr, "Outline", text);
@@ -258,6 +261,7 @@ namespace CydaRex.Tests
             Set(parent, "autoSubscribe", true);
             var menu = Child(null);
             var hud = Child(null);
+            parent.TryAddChild("Menu", null);
             parent.TryAddChild("Menu", menu.gameObject);
             parent.TryAddChild("Menu", menu.gameObject);
             parent.TryAddChild("Hud", hud.gameObject);
@@ -380,9 +384,11 @@ namespace CydaRex.Tests
         [InlineData("importance duplicated", 0)]
         [InlineData("importance missing", 0)]
         [InlineData("importance missing, no category needed", 1)]
+        [InlineData("no entry", 0)]
         public void AnAssemblyIsLoadedWithOnePackPerCategoryAndOneEntryPerImportance(string shape, int loaded)
         {
-            var french = shape == "category missing" ? Assembly("Fr", Title, Title)
+            var french = shape == "no entry" ? Assembly("Fr")
+                : shape == "category missing" ? Assembly("Fr", Title, Title)
                 : shape.StartsWith("importance missing") ? Assembly("Fr", Main)
                 : Assembly("Fr", Main, Title);
             if (shape == "importance duplicated") french.FontAssets.Add(Assembly("Fr", Main).FontAssets[0]);
@@ -397,6 +403,7 @@ namespace CydaRex.Tests
             Assert.Equal(loaded, assemblies.Count);
             Assert.True(FontManager.DefaultFontAssembly.IsValid());
             if (loaded == 1) Assert.Equal(new[] { "Fr_0", "Fr_1" }, assemblies[0].FontAssets.Select(x => x.Id));
+            if (loaded == 1) Assert.All(assemblies[0].FontAssets, x => Assert.NotNull(x.FontAsset));
         }
 
         [Fact]
@@ -407,6 +414,17 @@ namespace CydaRex.Tests
             Assert.Same(FontManager.DefaultFontAssembly, Assert.Single(assemblies));
             Assert.NotSame(assemblies, FontManager.GetFontAssemblies("Klingon"));
             Assert.Same(FontManager.GetFontAssemblies("French"), FontManager.GetFontAssemblies("French"));
+        }
+
+        [Fact]
+        public void ALanguageInALaterGroupGainsItsAssembliesAlone()
+        {
+            Settings();
+            var groups = (List<FontSettings.EditorLanguageFontAssembly>)Get(settings, "languagesAndFontAssemblies");
+            groups[1].LanguageNames.Add("Spanish");
+            groups.Add(new FontSettings.EditorLanguageFontAssembly { LanguageNames = new List<string> { "Spanish" }, FontAssemblies = new List<EditorFontAssembly> { latin2 } });
+            Assert.Equal(new[] { "Fr", "Latin2" }, FontManager.GetFontAssemblies("Spanish").Select(x => x.Id));
+            Assert.Equal(new[] { "Fr" }, FontManager.GetFontAssemblies("French").Select(x => x.Id));
         }
 
         [Theory]

@@ -151,9 +151,9 @@ namespace CydaRex.Localization.Fonts
                 localizedFonts.Add(child.Key, new List<ILocalizedFont>());
                 for (int i = 0; i < child.Value.Count; i++)
                 {
-                    // Children without an ILocalizedFont component are skipped, so a category can
-                    // end up with an empty list.
-                    if (child.Value[i].GetComponent<ILocalizedFont>() != null)
+                    // Null entries and children without an ILocalizedFont component are skipped, so
+                    // a category can end up with an empty list.
+                    if (child.Value[i] != null && child.Value[i].GetComponent<ILocalizedFont>() != null)
                     {
                         localizedFonts[child.Key].Add(child.Value[i].GetComponent<ILocalizedFont>());
                     }

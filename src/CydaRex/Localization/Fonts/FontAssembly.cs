@@ -35,9 +35,12 @@ namespace CydaRex.Localization.Fonts
                 }
             }
 
-            // Fills gaps after the valid entries are collected, so FontAssets[0] must already
-            // exist or CompleteFontAssets throws.
-            CompleteFontAssets();
+            // Fills gaps from FontAssets[0] after the valid entries are collected; a set with none
+            // stays empty, which IsValid rejects.
+            if (FontAssets.Count > 0)
+            {
+                CompleteFontAssets();
+            }
         }
 
         public bool IsValid()

@@ -34,6 +34,7 @@ namespace CydaRex.Localization.Fonts
             {
                 textMeshPro.font = font;
                 textMeshPro.fontMaterial = material;
+                this.fontAssetId = fontAssetId;
             }
 
             if (assignIdToText)

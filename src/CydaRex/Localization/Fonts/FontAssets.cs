@@ -40,6 +40,7 @@ namespace CydaRex.Localization.Fonts
         {
             this.importance = importance;
             id = string.Format("{0}_{1}", fontAssemblyId, this.importance);
+            this.fontAsset = fontAsset;
             if (materials != null)
             {
                 for (int i = 0; i < materials.Count; i++)

@@ -160,7 +160,8 @@ namespace CydaRex.Localization.Fonts
                     // throw on the duplicate key.
                     if (EveryFontAssemblies.ContainsKey(FontSettings.LanguagesAndFontAssemblies[i].LanguageNames[j]) && FontSettings.LanguageCanSupportsMultipleFontAssembly)
                     {
-                        EveryFontAssemblies[FontSettings.LanguagesAndFontAssemblies[i].LanguageNames[j]].AddRange(fontAssemblies);
+                        // A new list, since the old one may be shared by the languages of an earlier group.
+                        EveryFontAssemblies[FontSettings.LanguagesAndFontAssemblies[i].LanguageNames[j]] = EveryFontAssemblies[FontSettings.LanguagesAndFontAssemblies[i].LanguageNames[j]].Concat(fontAssemblies).ToList();
                     }
                     else
                     {

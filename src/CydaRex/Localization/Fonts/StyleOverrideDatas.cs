@@ -30,8 +30,8 @@ namespace CydaRex.Localization.Fonts
             }
             else
             {
-                // Throws if the category has no pack at this importance.
-                string openingTag = fontAssets.FontAssetMaterialPacks.Find(x => x.MaterialCategory == materialCategory).GetStyleOpeningTag();
+                // A category with no pack at this importance gives no opening tag, which IsValid rejects.
+                string openingTag = fontAssets.FontAssetMaterialPacks.Find(x => x.MaterialCategory == materialCategory)?.GetStyleOpeningTag();
                 return new Style(styleKey, openingTag, "</font>");
             }
         }

@@ -80,9 +80,9 @@ namespace CydaRex.Localization.ScriptableObjects
         [Serializable]
         public class EditorMaterialsDictionnary
         {
-            [ValueDropdown("GetMaterialCategories", IsUniqueList = true, AppendNextDrawer = true)]
             public int Importance;
 
+            [ValueDropdown("GetMaterialCategories", IsUniqueList = true, AppendNextDrawer = true)]
             public List<string> MaterialCategories;
 
             public string CurrentLangueName => "Importance " + Importance;
@@ -280,12 +280,10 @@ namespace CydaRex.Localization.ScriptableObjects
                 {
                     languagesWithMultipleFontAssembliesText += (languageWithMultipleFontAssemblyCount > 0 ? ", " : " ") + fontAssemblyCount.Key;
                     languageWithMultipleFontAssemblyCount++;
-
-                    return true;
                 }
             }
 
-            return false;
+            return languageWithMultipleFontAssemblyCount > 0;
         }
     }
 
