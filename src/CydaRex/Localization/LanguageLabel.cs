@@ -10,16 +10,16 @@ using UnityEngine.Serialization;
 
 namespace CydaRex.Localization
 {
-/// <summary>
-/// Label that switches its TMP font and material to suit languageName when font settings are
-/// active.
-/// </summary>
-public class LanguageLabel : MonoBehaviour, ILocalizedFont
+	/// <summary>
+	/// Label that switches its TMP font and material to suit languageName when font settings are
+	/// active.
+	/// </summary>
+	public class LanguageLabel : MonoBehaviour, ILocalizedFont
 	{
 		[SerializeField]
 		private bool autoSubscribe = true;
 		[SerializeField]
-		private LanguageLabel.ActiveKind activeKind;
+		private ActiveKind activeKind;
 		[SerializeField]
 		private string languageName = "English";
 		[SerializeField]
@@ -36,11 +36,11 @@ public class LanguageLabel : MonoBehaviour, ILocalizedFont
 		{
 			get
 			{
-				return this.autoSubscribe;
+				return autoSubscribe;
 			}
 			set
 			{
-				this.autoSubscribe = value;
+				autoSubscribe = value;
 			}
 		}
 
@@ -52,11 +52,11 @@ public class LanguageLabel : MonoBehaviour, ILocalizedFont
 		{
 			get
 			{
-				if (this.textMesh == null)
+				if (textMesh == null)
 				{
-					this.textMesh = base.GetComponent<TMP_Text>();
+					textMesh = GetComponent<TMP_Text>();
 				}
-				return this.textMesh;
+				return textMesh;
 			}
 		}
 
@@ -70,22 +70,19 @@ public class LanguageLabel : MonoBehaviour, ILocalizedFont
 		{
 			// Only acts when the object counts as active under activeKind and the manager says the
 			// font should change.
-			if ((this.activeKind == LanguageLabel.ActiveKind.Hierarchy ? base.gameObject.activeInHierarchy : base.gameObject.activeSelf) && FontManager.ShouldChangeFontAsset(this.FontAssetId, this.languageName, 0))
+			if ((activeKind == ActiveKind.Hierarchy ? gameObject.activeInHierarchy : gameObject.activeSelf) && FontManager.ShouldChangeFontAsset(FontAssetId, languageName, 0))
 			{
-				List<FontAssembly> fontAssemblies = FontManager.GetFontAssemblies(this.languageName);
-				Material material;
-				TMP_FontAsset tmp_FontAsset;
-				string id;
+				List<FontAssembly> fontAssemblies = FontManager.GetFontAssemblies(languageName);
 				// Always uses the first font assembly for the language; an empty list would throw
 				// here.
-				if (FontManager.TryGetFontAndMaterial(this.MaterialCategory, this.Importance, fontAssemblies[0], out material, out tmp_FontAsset, out id))
+				if (FontManager.TryGetFontAndMaterial(MaterialCategory, Importance, fontAssemblies[0], out Material material, out TMP_FontAsset fontAsset, out string id))
 				{
-					this.Text.font = tmp_FontAsset;
-					this.Text.fontMaterial = material;
-					this.FontAssetId = id;
+					Text.font = fontAsset;
+					Text.fontMaterial = material;
+					FontAssetId = id;
 					// Fields change only on success, so a failed lookup leaves the previous font
 					// in place.
-					this.currentLanguage = this.languageName;
+					currentLanguage = languageName;
 				}
 			}
 		}
@@ -97,12 +94,12 @@ public class LanguageLabel : MonoBehaviour, ILocalizedFont
 		{
 			if (FontSettings.IsActivated)
 			{
-				if (!this.initialized)
+				if (!initialized)
 				{
-					this.Init();
+					Init();
 				}
-				this.languageName = currentLanguage;
-				this.RefreshFont();
+				languageName = currentLanguage;
+				RefreshFont();
 			}
 		}
 
@@ -111,22 +108,22 @@ public class LanguageLabel : MonoBehaviour, ILocalizedFont
 		/// </summary>
 		public void Subscribe(bool state)
 		{
-			if (state && !this.IsSubscribed)
+			if (state && !IsSubscribed)
 			{
-				FontManager.OnFontAssemblyChanged += this.TriggerRefreshFont;
-				this.IsSubscribed = true;
+				FontManager.OnFontAssemblyChanged += TriggerRefreshFont;
+				IsSubscribed = true;
 				return;
 			}
-			if (!state && this.IsSubscribed)
+			if (!state && IsSubscribed)
 			{
-				FontManager.OnFontAssemblyChanged -= this.TriggerRefreshFont;
-				this.IsSubscribed = false;
+				FontManager.OnFontAssemblyChanged -= TriggerRefreshFont;
+				IsSubscribed = false;
 			}
 		}
 
 		private void TriggerRefreshFont()
 		{
-			this.RefreshFont();
+			RefreshFont();
 		}
 
 		private IEnumerable<string> GetLanguageIds()
@@ -136,23 +133,23 @@ public class LanguageLabel : MonoBehaviour, ILocalizedFont
 		
 		private void Init()
 		{
-			this.Importance = FontManager.GetImportance(this.Text);
-			this.MaterialCategory = FontManager.GetMaterialCategory(this.Text);
+			Importance = FontManager.GetImportance(Text);
+			MaterialCategory = FontManager.GetMaterialCategory(Text);
 			// Starting id combines the default assembly id and importance, for example "Id_2".
-			this.FontAssetId = string.Format("{0}_{1}", FontManager.DefaultFontAssembly.Id, this.Importance);
-			this.currentLanguage = this.languageName;
-			this.initialized = true;
+			FontAssetId = string.Format("{0}_{1}", FontManager.DefaultFontAssembly.Id, Importance);
+			currentLanguage = languageName;
+			initialized = true;
 		}
 
 		private void Start()
 		{
 			if (FontSettings.IsActivated)
 			{
-				if (!this.initialized)
+				if (!initialized)
 				{
-					this.Init();
+					Init();
 				}
-				this.RefreshFont();
+				RefreshFont();
 			}
 		}
 	}

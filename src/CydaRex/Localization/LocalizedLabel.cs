@@ -12,20 +12,20 @@ namespace CydaRex.Localization
 		{
 			// Subscribing in Awake and unsubscribing in OnDestroy keeps the handler attached while
 			// disabled.
-			Localizer.onLocalize += this.OnLocalize;
+			Localizer.onLocalize += OnLocalize;
 		}
 
 		private void OnDestroy()
 		{
-			Localizer.onLocalize -= this.OnLocalize;
+			Localizer.onLocalize -= OnLocalize;
 		}
 
 		private void OnEnable()
 		{
 			// Skips the first enable, which runs before Start; Start localizes then.
-			if (this.isStarted)
+			if (isStarted)
 			{
-				this.OnLocalize();
+				OnLocalize();
 			}
 		}
 
@@ -33,20 +33,20 @@ namespace CydaRex.Localization
 		{
 			// Falls back to the label's current text as the key, so the authored text serves as
 			// the lookup key.
-			if (string.IsNullOrEmpty(this.key) && this.Label != null)
+			if (string.IsNullOrEmpty(key) && Label != null)
 			{
-				this.key = this.Label.text;
+				key = Label.text;
 			}
-			if (!string.IsNullOrEmpty(this.key))
+			if (!string.IsNullOrEmpty(key))
 			{
-				this.Value = Localizer.Get(this.key);
+				Value = Localizer.Get(key);
 			}
 		}
 
 		private void Start()
 		{
-			this.isStarted = true;
-			this.OnLocalize();
+			isStarted = true;
+			OnLocalize();
 		}
 
 		[SerializeField]
@@ -60,11 +60,11 @@ namespace CydaRex.Localization
 		{
 			get
 			{
-				if (this.label == null)
+				if (label == null)
 				{
-					this.label = base.GetComponent<TMP_Text>();
+					label = GetComponent<TMP_Text>();
 				}
-				return this.label;
+				return label;
 			}
 		}
 
@@ -73,9 +73,9 @@ namespace CydaRex.Localization
 			set
 			{
 				// Empty or null results are ignored, keeping the existing text.
-				if (!string.IsNullOrEmpty(value) && this.Label != null)
+				if (!string.IsNullOrEmpty(value) && Label != null)
 				{
-					this.Label.text = value;
+					Label.text = value;
 				}
 			}
 		}

@@ -12,8 +12,8 @@ namespace CydaRex.Log
 	{
 		public CLogContainerSettings(CLogLevel logLevel, bool toPrintInUnity)
 		{
-			this.LogLevel = logLevel;
-			this.ToPrintInUnity = toPrintInUnity;
+			LogLevel = logLevel;
+			ToPrintInUnity = toPrintInUnity;
 		}
 
 		public CLogLevel LogLevel;

@@ -12,8 +12,8 @@ namespace CydaRex.Log
 	{
 		public CLogsContainer(CLogLevel logLevel = CLogLevel.DETAILED)
 		{
-			this.LogLevel = logLevel;
-			this.LogsBuilder = new StringBuilder();
+			LogLevel = logLevel;
+			LogsBuilder = new StringBuilder();
 		}
 
 		public StringBuilder LogsBuilder { get; private set; }
@@ -24,12 +24,12 @@ namespace CydaRex.Log
 		/// </summary>
 		public int Register(object log)
 		{
-			if (this.LogsBuilder == null)
+			if (LogsBuilder == null)
 			{
-				this.LogsBuilder = new StringBuilder();
+				LogsBuilder = new StringBuilder();
 			}
-			this.LogsBuilder.Append(log);
-			return this.LogsBuilder.Length;
+			LogsBuilder.Append(log);
+			return LogsBuilder.Length;
 		}
 
 		/// <summary>
