@@ -136,7 +136,7 @@ namespace CydaRex.Localization
 			Importance = FontManager.GetImportance(Text);
 			MaterialCategory = FontManager.GetMaterialCategory(Text);
 			// Starting id combines the default assembly id and importance, for example "Id_2".
-			FontAssetId = string.Format("{0}_{1}", FontManager.DefaultFontAssembly.Id, Importance);
+			FontAssetId = string.Format(FontManager.Constants.FontAssetIdFormat, FontManager.DefaultFontAssembly.Id, Importance);
 			currentLanguage = languageName;
 			initialized = true;
 		}

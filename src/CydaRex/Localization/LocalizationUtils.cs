@@ -9,7 +9,7 @@ namespace CydaRex.Localization
         {
             // First line of the loaded text lists the language ids, separated by commas; empty
             // entries are dropped. A missing resource makes textAsset null and throws.
-            TextAsset textAsset = Resources.Load<TextAsset>("Loc/Loc_Kingdom");
+            TextAsset textAsset = Resources.Load<TextAsset>(global::Constants.__LOCALIZATION_FILENAME);
             
             string[] array = textAsset.text.Split(new string[] { "\r\n", "\r", "\n" }, System.StringSplitOptions.RemoveEmptyEntries);
             char[] separator = new char[] { ',' };

@@ -42,7 +42,7 @@ namespace CydaRex.Localization.Fonts
             }
             // The name carries file, importance and category, for example "Main.ttf - Importance2
             // - Outline", and is what the style opening tag refers to.
-            textMeshProFont.name = fontPath + " - " + string.Format("Importance{0}", importance) + " - " + MaterialCategory;
+            textMeshProFont.name = fontPath + " - " + string.Format(EditorFontsUtility.Constants.FormatedImportance, importance) + " - " + MaterialCategory;
             // Copies the default assembly's material of the same category, at this importance,
             // then points it at the new atlas so the shader samples this font's glyphs.
             Material textMeshProFontMaterial = new Material(mainAssembly.FontAssets.Find(x => x.Importance == importance)
@@ -50,7 +50,7 @@ namespace CydaRex.Localization.Fonts
                 {
                     name = (MaterialCategory ?? "")
                 };
-            textMeshProFontMaterial.SetTexture("_MainTex", textMeshProFont.atlasTexture);
+            textMeshProFontMaterial.SetTexture(EditorFontsUtility.Constants.MainTexShaderPropertyName, textMeshProFont.atlasTexture);
             textMeshProFont.material = textMeshProFontMaterial;
 
             // The material field stays null here, so the opening tag omits the material attribute

@@ -20,7 +20,7 @@ namespace CydaRex.Localization.Fonts
         public FontAssets(string fontAssemblyId, EditorFontAssets fontDatas)
         {
             importance = fontDatas.Importance;
-            id = string.Format("{0}_{1}", fontAssemblyId, importance);
+            id = string.Format(FontManager.Constants.FontAssetIdFormat, fontAssemblyId, importance);
             fontAsset = fontDatas.TMP_FontAsset;
 
             for (int i = 0; i < fontDatas.Materials.Count; i++)
@@ -39,7 +39,7 @@ namespace CydaRex.Localization.Fonts
         public FontAssets(int importance, string fontAssemblyId, TMP_FontAsset fontAsset, List<MaterialWithCategory> materials = null)
         {
             this.importance = importance;
-            id = string.Format("{0}_{1}", fontAssemblyId, this.importance);
+            id = string.Format(FontManager.Constants.FontAssetIdFormat, fontAssemblyId, this.importance);
             this.fontAsset = fontAsset;
             if (materials != null)
             {
@@ -59,7 +59,7 @@ namespace CydaRex.Localization.Fonts
         public FontAssets(int importance, string fontAssemblyId, DirectoryInfo directory, string fontPath)
         {
             this.importance = importance;
-            id = fontAssemblyId + "_" + this.importance.ToString();
+            id = string.Format(FontManager.Constants.FontAssetIdFormat, fontAssemblyId, this.importance);
             // Font from disk: one runtime-built pack per default-assembly category at this
             // importance.
             CompleteFontAssetMaterialPacks(directory, fontPath);

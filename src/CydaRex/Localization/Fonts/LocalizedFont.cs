@@ -109,7 +109,7 @@ namespace CydaRex.Localization.Fonts
             MaterialCategory = FontManager.GetMaterialCategory(Text);
             // Starts as the default assembly's Id, e.g. "Default_2", so default-assembly texts
             // need no swap.
-            FontAssetId = string.Format("{0}_{1}", FontManager.DefaultFontAssembly.Id, Importance);
+            FontAssetId = string.Format(FontManager.Constants.FontAssetIdFormat, FontManager.DefaultFontAssembly.Id, Importance);
             initialized = true;
         }
 
