@@ -615,7 +615,7 @@ public static class TPHelpers
         }
 
         // Go through each transform of the obj's transform
-        foreach (var child in obj.transform)
+        foreach (Transform child in obj.transform)
         {
             // GO to next iteration if transform not valid
             if (child == null)
@@ -624,7 +624,7 @@ public static class TPHelpers
             }
 
             // Update recursively the transform of the child so all his children gets affected by the layer change
-            SetLayerRecursively(((Transform)child).gameObject, newLayer, excludeLayers);
+            SetLayerRecursively(child.gameObject, newLayer, excludeLayers);
         }
     }
 
@@ -1398,10 +1398,7 @@ public static class TPHelpers
         {
             // Triggers are filtered out before picking the first candidate, so the starting value
             // is always a solid collider.
-            colliders = Array.FindAll(colliders, new Predicate<Collider2D>((Collider2D coll) =>
-            {
-                return !coll.isTrigger;
-            }));
+            colliders = Array.FindAll(colliders, coll => !coll.isTrigger);
 
             if (colliders == null || colliders.Length == 0)
             {

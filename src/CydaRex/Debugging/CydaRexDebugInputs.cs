@@ -24,13 +24,13 @@ namespace CydaRex.Debugging
                 {
                     Localizer.SelectNextLanguage();
                     // Echoed both to the in-game console and to the regular log.
-                    TPSingleton<DebugManager>.Instance.LogDevConsole(Localizer.language);
+                    DebugManager.Instance.LogDevConsole(Localizer.language);
                     TPDebug.Log("Language has changed => " + Localizer.language, this);
                 }
                 else if (LocalizerSettings.CanSelectPreviousLanguage())
                 {
                     Localizer.SelectPreviousLanguage();
-                    TPSingleton<DebugManager>.Instance.LogDevConsole(Localizer.language);
+                    DebugManager.Instance.LogDevConsole(Localizer.language);
                     TPDebug.Log("Language has changed => " + Localizer.language, this);
                 }
             }

@@ -11,10 +11,9 @@ namespace CydaRex.Localization
             // entries are dropped. A missing resource makes textAsset null and throws.
             TextAsset textAsset = Resources.Load<TextAsset>(global::Constants.__LOCALIZATION_FILENAME);
             
-            string[] array = textAsset.text.Split(new string[] { "\r\n", "\r", "\n" }, System.StringSplitOptions.RemoveEmptyEntries);
-            char[] separator = new char[] { ',' };
-            
-            return array[0].Split(separator, System.StringSplitOptions.RemoveEmptyEntries);
+            string[] lines = textAsset.text.Split(new string[] { "\r\n", "\r", "\n" }, System.StringSplitOptions.RemoveEmptyEntries);
+
+            return lines[0].Split(new char[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries);
         }
     }
 }

@@ -80,7 +80,7 @@ namespace CydaRex.Localization.Fonts
             {
                 if (FontAssets.Find(x => x.Importance == defFontAssembly.FontAssets[i].Importance) == null)
                 {
-                    FontAssets fontAssets = new FontAssets(defFontAssembly.FontAssets[i].Importance, Id, FontAssets[0].FontAsset, (List<EditorFontAssembly.MaterialWithCategory>)null);
+                    FontAssets fontAssets = new FontAssets(defFontAssembly.FontAssets[i].Importance, Id, FontAssets[0].FontAsset, null);
 
                     if (fontAssets.IsValid())
                     {

@@ -75,15 +75,12 @@ namespace CydaRex.Localization.Fonts
             if (!FontSettings.CanOverrideStyles)
                 return;
 
-            // Cache the type
-            Type type = typeof(TMPro.TMP_Style);
-
             // Pre-cache FieldInfo and MethodInfo
-            fieldInfoStyleSheetStyleList = typeof(TMPro.TMP_StyleSheet).GetField("m_StyleList", BindingFlags.NonPublic | BindingFlags.Instance);
+            fieldInfoStyleSheetStyleList = typeof(TMP_StyleSheet).GetField("m_StyleList", BindingFlags.NonPublic | BindingFlags.Instance);
             // Reflection lookups return null when the member does not exist, and the later Invoke
             // and GetValue calls then throw.
-            methodInfoStyleSheetLoadStyleDictionaryInternal = typeof(TMPro.TMP_StyleSheet).GetMethod("LoadStyleDictionaryInternal", BindingFlags.NonPublic | BindingFlags.Instance);
-            constructorInfoStyle = type.GetConstructor(BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[] { typeof(string), typeof(string), typeof(string) }, null);
+            methodInfoStyleSheetLoadStyleDictionaryInternal = typeof(TMP_StyleSheet).GetMethod("LoadStyleDictionaryInternal", BindingFlags.NonPublic | BindingFlags.Instance);
+            constructorInfoStyle = typeof(TMP_Style).GetConstructor(BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[] { typeof(string), typeof(string), typeof(string) }, null);
 
             // Create the new StyleSheet
             styleSheet = ScriptableObject.CreateInstance<TMP_StyleSheet>();
@@ -156,7 +153,7 @@ namespace CydaRex.Localization.Fonts
         {
             // The new style's hashCode is derived from its name, and that hash is what the
             // replacement below matches on.
-            TMP_Style newStyle = (TMP_Style)constructorInfoStyle.Invoke(new object[3] { styleName, openingTag, closingTag });
+            TMP_Style newStyle = (TMP_Style)constructorInfoStyle.Invoke(new object[] { styleName, openingTag, closingTag });
 
             var styleList = (List<TMP_Style>)fieldInfoStyleSheetStyleList.GetValue(styleSheet);
 

@@ -72,9 +72,8 @@ namespace CydaRex.Localization.ScriptableObjects
             if (styleSheet != null)
             {
                 var styleList = (List<TMPro.TMP_Style>)fieldInfo.GetValue(styleSheet);
-                var getCount = styleList.Count;
 
-                for (int i = 0; i < getCount; i++)
+                for (int i = 0; i < styleList.Count; i++)
                 {
                     TMPro.TMP_Style styleData = styleList[i];
 

@@ -190,7 +190,7 @@ namespace CydaRex.UI.Tooltips
 
         private IEnumerable GetTypes()
         {
-            return TPSingleton<TooltipManager>.Instance.GetPartTypes();
+            return TooltipManager.Instance.GetPartTypes();
         }
     }
 }

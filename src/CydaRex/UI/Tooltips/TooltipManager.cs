@@ -24,7 +24,7 @@ namespace CydaRex.UI.Tooltips
 
             private List<string> FindTooltipTypes()
             {
-                return TPSingleton<TooltipManager>.Instance.GetTooltipTypes();
+                return Instance.GetTooltipTypes();
             }
         }
         [SerializeField]
@@ -34,12 +34,12 @@ namespace CydaRex.UI.Tooltips
 
         public Sprite GetSprite(string id)
         {
-            if (TPSingleton<TooltipManager>.Instance.genericTooltipData == null)
+            if (Instance.genericTooltipData == null)
             {
                 return null;
             }
 
-            return TPSingleton<TooltipManager>.Instance.genericTooltipData.GetIcon(id);
+            return Instance.genericTooltipData.GetIcon(id);
         }
 
         /// <summary>
@@ -61,22 +61,22 @@ namespace CydaRex.UI.Tooltips
 
         public System.Collections.IEnumerable GetPartTypes()
         {
-            if (TPSingleton<TooltipManager>.Instance.genericTooltipData == null)
+            if (Instance.genericTooltipData == null)
             {
                 return new List<string>();
             }
 
-            return TPSingleton<TooltipManager>.Instance.genericTooltipData.GetPartTypes();
+            return Instance.genericTooltipData.GetPartTypes();
         }
 
         public List<string> GetTooltipTypes()
         {
-            if (TPSingleton<TooltipManager>.Instance.genericTooltipData == null)
+            if (Instance.genericTooltipData == null)
             {
                 return new List<string>();
             }
 
-            return TPSingleton<TooltipManager>.Instance.genericTooltipData.GetTooltipTypes();
+            return Instance.genericTooltipData.GetTooltipTypes();
         }
     }
 }

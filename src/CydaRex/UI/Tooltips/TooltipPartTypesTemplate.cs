@@ -18,7 +18,7 @@ namespace CydaRex.UI.Tooltips
         /// </summary>
         private System.Collections.IEnumerable GetTypes()
         {
-            return TPSingleton<TooltipManager>.Instance.GetPartTypes();
+            return TooltipManager.Instance.GetPartTypes();
         }
     }
 }
