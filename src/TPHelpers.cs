@@ -852,20 +852,20 @@ public static class TPHelpers
         V = dominantcolor;
         if (V != 0f)
         {
-            float num = 0f;
+            float min = 0f;
             if (colorone > colortwo)
             {
-                num = colortwo;
+                min = colortwo;
             }
             else
             {
-                num = colorone;
+                min = colorone;
             }
-            float num2 = V - num;
-            if (num2 != 0f)
+            float delta = V - min;
+            if (delta != 0f)
             {
-                S = num2 / V;
-                H = offset + (colorone - colortwo) / num2;
+                S = delta / V;
+                H = offset + (colorone - colortwo) / delta;
             }
             else
             {

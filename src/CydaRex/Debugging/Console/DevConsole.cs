@@ -285,11 +285,11 @@ namespace CydaRex.Debugging.Console
 
         private void CheckInputsForCommandInputField()
         {
-            Event eventType = Event.current;
+            Event currentEvent = Event.current;
 
             // A mouse click anywhere cancels autocomplete and restores the text typed before it
             // started.
-            if (_AutoCompleting && eventType.type == EventType.MouseDown)
+            if (_AutoCompleting && currentEvent.type == EventType.MouseDown)
             {
                 StopAutoComplete(false);
             }
@@ -302,9 +302,9 @@ namespace CydaRex.Debugging.Console
 
             if (_AutoCompleting)
             {
-                if (eventType.type == EventType.KeyDown)
+                if (currentEvent.type == EventType.KeyDown)
                 {
-                    switch (eventType.keyCode)
+                    switch (currentEvent.keyCode)
                     {
                         // These keys are consumed on key down so the text field does not act on
                         // them; they are handled on key up.
@@ -314,18 +314,18 @@ namespace CydaRex.Debugging.Console
                         case KeyCode.Escape:
                         case KeyCode.LeftArrow:
                         case KeyCode.RightArrow:
-                            eventType.Use();
+                            currentEvent.Use();
                             break;
                         default:
                             // Any other key ends autocomplete. Space applies the selected text,
                             // other keys restore the text typed before.
-                            StopAutoComplete(eventType.keyCode == KeyCode.Space);
+                            StopAutoComplete(currentEvent.keyCode == KeyCode.Space);
                             break;
                     }
                 }
-                else if (eventType.type == EventType.KeyUp)
+                else if (currentEvent.type == EventType.KeyUp)
                 {
-                    switch (eventType.keyCode)
+                    switch (currentEvent.keyCode)
                     {
                         case KeyCode.RightArrow:
                             MoveToNextAutoCompleteText();
@@ -344,18 +344,18 @@ namespace CydaRex.Debugging.Console
 
                     // Every key up is consumed while autocompleting, so history browsing and
                     // command sending below never react.
-                    eventType.Use();
+                    currentEvent.Use();
                 }
             }
 
-            if (eventType.type == EventType.KeyDown)
+            if (currentEvent.type == EventType.KeyDown)
             {
                 // Ctrl+Space is detected through the typed character, because the space arrives as
                 // a character event.
                 if (Event.current.character == ' ' && Event.current.control)
                 {
                     StartAutoComplete();
-                    eventType.Use();
+                    currentEvent.Use();
                 }
 
                 // Typed characters come with no key code, so they never match an unset CloseKey.
@@ -366,7 +366,7 @@ namespace CydaRex.Debugging.Console
                 return;
             }
 
-            if (eventType.type != EventType.KeyUp)
+            if (currentEvent.type != EventType.KeyUp)
             {
                 return;
             }
@@ -392,7 +392,7 @@ namespace CydaRex.Debugging.Console
                                 _commandLineTextEditor.MoveTextEnd();
                             }
                         }
-                        eventType.Use();
+                        currentEvent.Use();
                         return;
                     }
                     break;
@@ -411,7 +411,7 @@ namespace CydaRex.Debugging.Console
                             _commandHistoryEnumerator = null;
                             _commandLineTextEditor.text = string.Empty;
                         }
-                        eventType.Use();
+                        currentEvent.Use();
                         return;
                     }
                     break;
@@ -420,7 +420,7 @@ namespace CydaRex.Debugging.Console
                     {
                         _commandHistoryEnumerator = null;
                         _commandLineTextEditor.text = string.Empty;
-                        eventType.Use();
+                        currentEvent.Use();
                         return;
                     }
                     break;
@@ -432,7 +432,7 @@ namespace CydaRex.Debugging.Console
                     _commandLineTextEditor.text = string.Empty;
 
                     EmitCommand(commandInput);
-                    eventType.Use();
+                    currentEvent.Use();
                     break;
             }
         }

@@ -85,20 +85,20 @@ namespace CydaRex.Localization.Fonts
 
         private void CompleteFontAssetMaterialPacks(TMP_FontAsset fontAsset)
         {
-            Dictionary<int, List<string>> dictionary = FontManager.MaterialsByImportances;
-            if (dictionary.ContainsKey(Importance))
+            Dictionary<int, List<string>> materialsByImportances = FontManager.MaterialsByImportances;
+            if (materialsByImportances.ContainsKey(Importance))
             {
-                for (int i = 0; i < dictionary[Importance].Count; i++)
+                for (int i = 0; i < materialsByImportances[Importance].Count; i++)
                 {
-                    string materialCategory = dictionary[Importance][i];
+                    string materialCategory = materialsByImportances[Importance][i];
                     if (fontAssetMaterialPacks.Find(x => x.MaterialCategory == materialCategory) == null)
                     {
                         // Built without a material, so it is invalid and skipped; a missing
                         // category leaves IsValid false.
-                        FontAssetMaterialPack material = new FontAssetMaterialPack(fontAsset, materialCategory, Importance);
-                        if (material.IsValid)
+                        FontAssetMaterialPack fontAssetMaterialPack = new FontAssetMaterialPack(fontAsset, materialCategory, Importance);
+                        if (fontAssetMaterialPack.IsValid)
                         {
-                            fontAssetMaterialPacks.Add(material);
+                            fontAssetMaterialPacks.Add(fontAssetMaterialPack);
                         }
                     }
                 }
@@ -115,10 +115,10 @@ namespace CydaRex.Localization.Fonts
                 MaterialWithCategory defaultMat = defaultEditorFontAssets.Materials[i];
                 if (fontAssetMaterialPacks.Find(x => x.MaterialCategory == defaultMat.Category) == null)
                 {
-                    FontAssetMaterialPack material = new FontAssetMaterialPack(dir, fontPath, defaultMat.Category, importance);
-                    if (material.IsValid)
+                    FontAssetMaterialPack fontAssetMaterialPack = new FontAssetMaterialPack(dir, fontPath, defaultMat.Category, importance);
+                    if (fontAssetMaterialPack.IsValid)
                     {
-                        fontAssetMaterialPacks.Add(material);
+                        fontAssetMaterialPacks.Add(fontAssetMaterialPack);
                     }
                 }
             }

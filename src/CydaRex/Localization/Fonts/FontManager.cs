@@ -113,12 +113,12 @@ namespace CydaRex.Localization.Fonts
 
         public static void OnLanguageHasChanged()
         {
-            List<FontAssembly> assembly = GetFontAssemblies(Localizer.language);
+            List<FontAssembly> fontAssemblies = GetFontAssemblies(Localizer.language);
             // Compared by reference: the notification fires only when a different list object is
             // returned.
-            if (assembly != currentFontAssemblies)
+            if (fontAssemblies != currentFontAssemblies)
             {
-                currentFontAssemblies = assembly;
+                currentFontAssemblies = fontAssemblies;
                 // A new language starts at its first assembly, since the old index may be out of
                 // range.
                 fontAssemblyIndex = 0;
